@@ -335,14 +335,14 @@ public class PlayerMovement : MonoBehaviour
     }
 
     /// <summary>
-    /// Started every frame while charging, so each finishes 0.1 s later and adds its growth. Growth
-    /// stops once the zoom passes 8, from 5 in steps of 0.04.
+    /// Started every frame while charging, so each finishes 0.1 s later and adds its growth while the
+    /// charge lasts. Growth stops once the zoom passes 8, from 5 in steps of 0.04.
     /// </summary>
     public IEnumerator AttackEffect()
     {
 
         yield return new WaitForSeconds(0.1f);
-        if (cM_vC.m_Lens.OrthographicSize <= 8)
+        if (chargingAttack && cM_vC.m_Lens.OrthographicSize <= 8)
         {
             cM_vC.m_Lens.OrthographicSize = cM_vC.m_Lens.OrthographicSize + 0.04f;
             impulseShoot = impulseShoot + 0.3f;
