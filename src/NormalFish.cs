@@ -13,7 +13,7 @@ public class NormalFish : FishController
 
     private Transform fishPlace;
     /// <summary>
-    /// The flee point must be more than this far from the fish, taken from bounds scaled by 3.
+    /// The flee point is sought more than this far from the fish, taken from bounds scaled by 3.
     /// </summary>
     [SerializeField] private float runAwayDistance = 7.0f;
     [SerializeField] private float runAwayVelocity;
@@ -48,6 +48,8 @@ public class NormalFish : FishController
 
     void Update()
     {      
+       // This Update hides FishController's, so it flips the sprite itself.
+       RotateSprite();
 
        // A new coroutine starts every frame, so many can wait at once, and each picks a new
        // roaming point when the path ends.
@@ -86,9 +88,9 @@ public class NormalFish : FishController
 
             aI.SearchPath();
 
-            // The loop keeps sampling until a point is far enough; if the scaled bounds hold no
-            // such point, it never ends.
-            while (distance <= runAwayDistance)
+            // The loop keeps sampling until a point is far enough, at most 100 times, as the
+            // scaled bounds may hold no such point.
+            for (int tries = 0; distance <= runAwayDistance && tries < 100; tries++)
             {
                 waypoint = RandomPointInBounds(col2D.bounds, 3);
 

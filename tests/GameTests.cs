@@ -86,6 +86,7 @@ public class GameTests
         GameObject[] fish = GameObject.FindGameObjectsWithTag("Fish");
         Vector3[] before = fish.Select(f => f.transform.position).ToArray();
         Run("wait 600");
+        Assert.All(fish, f => Assert.True(f.GetComponent<AIPath>().desiredVelocity.x * f.transform.localScale.x > -0.1f));
         Assert.True(fish.Where((f, i) => Vector2.Distance(f.transform.position, before[i]) > 1).Count() > fish.Length / 2);
         Assert.All(fish, f => Assert.InRange(Mathf.Abs(f.transform.position.y), 9, 15));
 
