@@ -182,8 +182,8 @@ public class PlayerMovement : MonoBehaviour
         {
             // The shoot action advances in stages: started begins the charge with slow motion and
             // zoom, performed starts growing the charge, and canceled releases the dash.
-            // attackCounter enforces this order.
-            if (context.started && attackCounter == 0)
+            // attackCounter enforces this order. No charge starts while a menu has stopped time.
+            if (context.started && attackCounter == 0 && Time.timeScale > 0)
             {
                 anim.SetBool("ImpulseCharge", true);
                 StartSlowMotion();
@@ -330,7 +330,8 @@ public class PlayerMovement : MonoBehaviour
     }
     public void StopSlowMotion()
     {
-        Time.timeScale = startTimeScale;
+        // A release behind an open menu leaves time stopped; the menu restarts it.
+        if (Time.timeScale > 0) { Time.timeScale = startTimeScale; }
         Time.fixedDeltaTime = startFixedDeltaTime;
     }
 

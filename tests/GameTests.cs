@@ -222,9 +222,10 @@ public class GameTests
     [Fact]
     public void EscapePausesAndResumes()
     {
-        Run("move 1 0", "wait 30");
+        Run("move 1 0", "wait 30", "press");
         Assert.Contains("menu shown", Run("esc"));
         Assert.Equal(0, Time.timeScale);
+        Run("hold", "release");
         string paused = Run("wait 1");
         Assert.Equal(paused.Substring(paused.IndexOf('\n')), Run("wait 60").Substring(paused.IndexOf('\n')));
         Assert.Contains("menu hidden", Run("esc"));
@@ -255,7 +256,7 @@ public class GameTests
     {
         Run("move 1 0");
         for (int frame = 0; frame < 600 && !GameManager.instance.isLoose; frame++) Run("wait 1");
-        Assert.Contains("menu shown", Run("esc"));
+        Assert.Contains("menu shown", Run("esc", "press"));
         Assert.Equal(0, Time.timeScale);
 
         Run("restart");
