@@ -337,7 +337,8 @@ public class PlayerMovement : MonoBehaviour
 
     /// <summary>
     /// Started every frame while charging, so each finishes 0.1 s later and adds its growth while the
-    /// charge lasts. Growth stops once the zoom passes 8, from 5 in steps of 0.04.
+    /// charge lasts, by the frame's time (0.04 zoom at 60 fps and 0.2 scale), whatever the frame rate.
+    /// Growth stops once the zoom passes 8, from 5.
     /// </summary>
     public IEnumerator AttackEffect()
     {
@@ -345,10 +346,10 @@ public class PlayerMovement : MonoBehaviour
         yield return new WaitForSeconds(0.1f);
         if (chargingAttack && cM_vC.m_Lens.OrthographicSize <= 8)
         {
-            cM_vC.m_Lens.OrthographicSize = cM_vC.m_Lens.OrthographicSize + 0.04f;
-            impulseShoot = impulseShoot + 0.3f;
+            cM_vC.m_Lens.OrthographicSize = cM_vC.m_Lens.OrthographicSize + 12 * Time.deltaTime;
+            impulseShoot = impulseShoot + 90 * Time.deltaTime;
 
-            attackDirection.transform.localScale = attackDirection.transform.localScale + new Vector3(0.02f, 0, 0);
+            attackDirection.transform.localScale = attackDirection.transform.localScale + new Vector3(6 * Time.deltaTime, 0, 0);
         }
 
 
