@@ -57,7 +57,6 @@ public class FishController : MonoBehaviour
     public void CalculateDirectionOfPlayer()
     {
         direction = player.position - transform.position;
-        float distance = direction.sqrMagnitude;
     }
 
     public void RotateSprite()

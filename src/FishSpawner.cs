@@ -41,7 +41,7 @@ public class FishSpawner : MonoBehaviour
         
         // Parenting to the zone matters, because NormalFish reads its parent's BoxCollider2D as
         // its roaming area.
-        GameObject fish = Instantiate(fishData.fishPrefab, spawnPosition, Quaternion.identity, fishData.spawnZone.transform);
+        Instantiate(fishData.fishPrefab, spawnPosition, Quaternion.identity, fishData.spawnZone.transform);
     }
 
     
