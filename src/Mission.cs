@@ -56,7 +56,7 @@ public class Mission : MonoBehaviour
             if (index != -1)
             {
                 // Slot i is the i-th child of the first child and must hold a QuestType.
-                QuestType game = transform.GetChild(0).GetChild(i).GetComponent<QuestType>();
+                QuestType questType = transform.GetChild(0).GetChild(i).GetComponent<QuestType>();
 
                 missionImageUI[i].sprite = missionImage[index];
 
@@ -66,18 +66,18 @@ public class Mission : MonoBehaviour
                 // The fish type and goal come from which sprite was picked, so missionImage order
                 // fixes the mapping: 0 Barbo, 1 Esturion, 2 Tilapia.
                 if (missionImageUI[i].sprite == missionImage[0]) {
-                    game.fishtypes = fishType.Barbo;
+                    questType.fishtypes = fishType.Barbo;
                     // Since quests is never above 2, the first branch always applies; for Barbo
                     // that gives 3 to 7, as the max is excluded.
                     GameManager.instance.questItemsGet[i] = Random.Range(quests <= 2 ? 3 : 2, quests <= 2 ? 8 : 6);
                 }
                 else if (missionImageUI[i].sprite == missionImage[1]) 
                 { 
-                    game.fishtypes = fishType.Esturion;
+                    questType.fishtypes = fishType.Esturion;
                     GameManager.instance.questItemsGet[i] = Random.Range(quests <= 2 ? 3 : 1, quests <= 2 ? 5 : 3);
                 }
                 else if (missionImageUI[i].sprite == missionImage[2]) {
-                    game.fishtypes = fishType.Tilapia;
+                    questType.fishtypes = fishType.Tilapia;
                     GameManager.instance.questItemsGet[i] = Random.Range(quests <= 2 ? 7 : 4, quests <= 2 ? 12 : 8);
 
                 }
