@@ -5,7 +5,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>The jobs of the scene "Game", played through the Player's commands on the engine stand-in.</summary>
+/// <summary>What the scene "Game" does, played through the Player's commands on the engine stand-in.</summary>
 public class GameTests
 {
     public GameTests()
